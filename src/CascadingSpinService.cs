@@ -314,6 +314,7 @@ public class CascadingSpinService : ISpinService
             return cascadingSpinResult;
         }
 
+        {
         // Reaching here starts a new sequence, so the cascade total from the previous one is
         // dropped.
         currentCascadingWin = 0;
@@ -418,5 +419,6 @@ public class CascadingSpinService : ISpinService
         lastResultsSet = cascadingSpinResult.resultSet;
 
         return cascadingSpinResult;
+        }
     }
 }

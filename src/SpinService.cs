@@ -52,7 +52,7 @@ public class SpinService : ISpinService
 		oddService = new OddService(machineSettings.JACKPOT_CONFIGURATION.hasJackpot, machineSettings.MACHINE_TABLE_TYPE,
 			machineSettings.MACHINE_TYPE, machineSettings.IsTallWilds(), machineSettings.ENABLE_STICKY_WILDS, machineSettings.HEIGHT_CONFIGURATION);
 		symbolsGenerator = new SymbolsGenerator();
-		spinResultsCalculator = new SpinResultsCalcualtor(new PayTable(machineSettings), machineSettings.LOWEST_BONUS_DENOMINATION,
+		spinResultsCalculator = new SpinResultsCalcualtor(new CascadingPayTable(machineSettings), machineSettings.LOWEST_BONUS_DENOMINATION,
 			machineSettings.BONUS_CONFIGURATION, machineSettings.GetMachineTableDimensions(), machineSettings.MACHINE_TABLE_TYPE);
 		sackGenerator = new FlyingSackGenerator();
 	}
