@@ -59,7 +59,7 @@ public class OddsTests
 		Assert.Equal(-1, Weight(odds[0], "item_01_4X3"));
 		Assert.Equal(9, Weight(odds[1], "item_01_4X3"));
 		FlyingSackData sack = oddService.getSackOdds();
-		Assert.Equal(new int[] { 4, 3, 4, 8 }, new int[] { sack.probability, sack.minIntervalBetweenSacks, sack.minWinAmount, sack.maxWinAmount });
+		Assert.Equal(new int[] { 5, 5, 4, 8 }, new int[] { sack.probability, sack.minIntervalBetweenSacks, sack.minWinAmount, sack.maxWinAmount });
 	}
 
 	[Fact]

@@ -8,6 +8,6 @@
 		[28, 30, 30, 50, 60, 60, 65, 80, 15, 15, 16, 5]
 	],
 	"addedsymbols": [{}, {"item_01_4X3": 9}, {}, {}, {}],
-	"sackprob": {"prob": 4, "interval": 3, "minwin": 4, "maxwin": 8},
+	"sackprob": {"prob": 5, "interval": 5, "minwin": 4, "maxwin": 8},
 	"odds_id": "SERVER_ODDS_7"
 }
