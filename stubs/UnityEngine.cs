@@ -404,8 +404,11 @@ namespace UnityEngine
 			GameObject prefab = new GameObject(assetName, false);
 			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				Type type = assembly.IsDynamic ? null : assembly.GetType(assetName, false);
-				type = type ?? (assembly.IsDynamic ? null : assembly.GetType("MelriRia." + assetName, false));
+				if (assembly.IsDynamic)
+				{
+					continue;
+				}
+				Type type = assembly.GetType(assetName, false) ?? assembly.GetType("MelriRia." + assetName, false);
 				if (type != null && type.IsSubclassOf(typeof(MonoBehaviour)) && !type.IsAbstract)
 				{
 					((Component)Activator.CreateInstance(type)).attach(prefab);

@@ -17,6 +17,14 @@ public class OddsTests
 		return new OddService(jackpot, table, type, tallWilds, sticky, new HeightConfiguration(table));
 	}
 
+	/// <summary>Polls the server at this address and runs the frame that brings its reply.</summary>
+	static void Poll(OddService oddService, string serverAddress)
+	{
+		ServerRequest.serverAddress = serverAddress;
+		oddService.pollOdds(new Player(1000), 20);
+		EngineLoop.RunFrame();
+	}
+
 	[Theory]
 	[InlineData(MachineTableType.TABLE_3X5, MachineType.CASCADE, false, false, false, 0, "WILD", 16)]
 	[InlineData(MachineTableType.TABLE_3X5, MachineType.CASCADE, false, true, true, 0, "WILD", 13)]
@@ -46,11 +54,9 @@ public class OddsTests
 	public void TheServersReplyReplacesTheOddsTheAddedItemsAndTheSack()
 	{
 		Support.NewScene(1);
-		ServerRequest.serverAddress = Support.ServerFolderUrl();
 		OddService oddService = NewOddService(MachineTableType.TABLE_3X4X4X4X3, MachineType.CASCADE);
 
-		oddService.pollOdds(new Player(1000), 20);
-		EngineLoop.RunFrame();
+		Poll(oddService, Support.ServerFolderUrl());
 
 		Assert.Equal("SERVER_ODDS_7", oddService.getOddsId());
 		List<OddsData> odds = oddService.getCurrentOdds();
@@ -66,11 +72,9 @@ public class OddsTests
 	public void TheServersOddsKeepTheLayoutsRulesAndUnknownItemsAreSkipped()
 	{
 		Support.NewScene(1);
-		ServerRequest.serverAddress = Support.ServerFolderUrl();
 		OddService oddService = NewOddService(MachineTableType.TABLE_4X4X4X3X2, MachineType.CLASSIC, false);
 
-		oddService.pollOdds(new Player(1000), 20);
-		EngineLoop.RunFrame();
+		Poll(oddService, Support.ServerFolderUrl());
 
 		List<OddsData> odds = oddService.getCurrentOdds();
 		Assert.Equal(16, Weight(odds[2], "WILD"));
@@ -84,15 +88,11 @@ public class OddsTests
 	public void AFailedReplyBringsBackTheDefaults()
 	{
 		Support.NewScene(1);
-		ServerRequest.serverAddress = Support.ServerFolderUrl();
 		OddService oddService = NewOddService(MachineTableType.TABLE_3X4X4X4X3, MachineType.CASCADE);
-		oddService.pollOdds(new Player(1000), 20);
-		EngineLoop.RunFrame();
+		Poll(oddService, Support.ServerFolderUrl());
 		Assert.Equal("SERVER_ODDS_7", oddService.getOddsId());
 
-		ServerRequest.serverAddress = Support.ServerFolderUrl() + "missing/";
-		oddService.pollOdds(new Player(1000), 20);
-		EngineLoop.RunFrame();
+		Poll(oddService, Support.ServerFolderUrl() + "missing/");
 
 		Assert.Equal("DEFAULT", oddService.getOddsId());
 		Assert.Equal(10, Weight(oddService.getCurrentOdds()[0], "NORMAL_1"));
