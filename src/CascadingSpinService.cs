@@ -88,8 +88,8 @@ public class CascadingSpinService : ISpinService
     }
 
     /// <summary>
-    /// The sack win is rolled on every fresh board when the feature is enabled. Cascade refills
-    /// build their own ResultSet and never get one.
+    /// The sack win is rolled on every fresh board when the feature is enabled. A cascade refill
+    /// carries the amount of the set it was collapsed from.
     /// </summary>
     public virtual ResultSet getResultSet(int columns, int rows)
     {
@@ -231,6 +231,7 @@ public class CascadingSpinService : ISpinService
 
             ResultSet newResult = new ResultSet(machineSettings.HEIGHT_CONFIGURATION);
             newResult.setActualAndVisualBySymbolTypes(generatedResultSet);
+            newResult.flyingSackWinAmountBeforeMult = lastResultsSet.flyingSackWinAmountBeforeMult;
             // The first pass only checks for line wins and leaves out the sack win. It is
             // recalculated with the sack amount only when the chain ends.
             ISpinResult result = spinResultsCalculator.calculate(newResult, bet, lines, machineData.Jackpot, 0, false);
@@ -241,8 +242,8 @@ public class CascadingSpinService : ISpinService
             if (cascadingSpinResult.lineWinsList.Count == 0)
             {
                 lastSpinHadCascade = false;
-                // newResult was built without a sack amount, so this passes its default value
-                // rather than a rolled one.
+                // newResult carries the sack amount rolled on the sequence's first board, so the
+                // chain's last step pays it.
                 result = spinResultsCalculator.calculate(newResult, bet, lines, machineData.Jackpot, newResult.flyingSackWinAmountBeforeMult);
                 cascadingSpinResult = new CascadingSpinResult(result);
                 _player.addBalance(cascadingSpinResult.winAmount);
@@ -352,8 +353,7 @@ public class CascadingSpinService : ISpinService
         if (cascadingSpinResult.lineWinsList.Count == 0)
         {
             lastSpinHadCascade = false;
-            // The second pass adds the sack win, which happens only when the first board has no
-            // line wins.
+            // The second pass adds the sack win on the step that ends the sequence.
             spinResult = spinResultsCalculator.calculate(resultSet, bet, lines, machineData.Jackpot, resultSet.flyingSackWinAmountBeforeMult);
             cascadingSpinResult = new CascadingSpinResult(spinResult);
             _player.addBalance(cascadingSpinResult.winAmount);

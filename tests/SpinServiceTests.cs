@@ -59,12 +59,18 @@ public class SpinServiceTests
 	}
 
 	[Fact]
-	public void AScriptedChainEndsWithItsTotalTierAndLevelUpOnTheLastStep()
+	public void AScriptedChainEndsWithItsTotalTierSackAndLevelUpOnTheLastStep()
 	{
 		Support.NewScene(1);
 		MachineSettings settings = new MachineSettings("TEST", MachineType.CASCADE, MachineTableType.TABLE_3X5);
+		settings.ENABLE_FLYING_SACK = true;
 		CascadingSpinService service = new CascadingSpinService(settings, new MachineData());
-		service.setOddsService(new ScriptedOdds(Support.SameOdds(Support.Odds(OddsData.SYMBOLS.NORMAL_1, 1)), Support.LosingOdds()));
+		ScriptedOdds odds = new ScriptedOdds(Support.SameOdds(Support.Odds(OddsData.SYMBOLS.NORMAL_1, 1)), Support.LosingOdds());
+		odds.sack.probability = 1;
+		odds.sack.minIntervalBetweenSacks = 0;
+		odds.sack.minWinAmount = 5;
+		odds.sack.maxWinAmount = 5;
+		service.setOddsService(odds);
 		Player player = new Player(10000);
 		player.addScore(800);
 		service.setPlayer(player);
@@ -73,16 +79,18 @@ public class SpinServiceTests
 		Assert.True(first.hasCascade && service.hasFollowUpSpin() && !service.isFollowUpSpinScatter());
 		Assert.Equal(20 * 800 * BET, first.winAmount);
 		Assert.Equal(BIG_WIN_TYPE.NONE, first.bigWinType);
-		Assert.False(first.hasLevelUp);
+		Assert.False(first.hasLevelUp || first.shouldDisplayFlyingSack);
 
 		CascadingSpinResult last = (CascadingSpinResult)service.spin(BET, LINES);
 		Assert.False(last.hasCascade || service.hasFollowUpSpin());
 		Assert.True(last.isLastInSequence);
-		Assert.Equal(first.winAmount, last.winAmount);
+		Assert.True(last.shouldDisplayFlyingSack);
+		Assert.Equal(5 * LINES * BET, last.flyingSackWinAmount);
+		Assert.Equal(first.winAmount + last.flyingSackWinAmount, last.winAmount);
 		Assert.Equal(BIG_WIN_TYPE.ULTRA_WIN, last.bigWinType);
 		Assert.True(last.hasLevelUp);
 		Assert.Equal(LevelComponent.getLevelUpBonus(2), last.levelUpAmount);
-		Assert.Equal(10000 - BET * LINES + first.winAmount, player.getBalance());
+		Assert.Equal(10000 - BET * LINES + last.winAmount, player.getBalance());
 	}
 
 	[Fact]
