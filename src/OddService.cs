@@ -365,7 +365,7 @@ public class OddService : IOddsService
 			JSONObject holder = new JSONObject(www.text);
 			JSONObject probabilities = holder.GetField("probabilities");
 			// "addedsymbols" is indexed in parallel with "probabilities"; entry i adds weights for
-			// extra item ids on reel i.
+			// extra item ids on reel i. A reel with no entry, or a reply without the field, adds none.
 			JSONObject addedSymbols = holder.GetField("addedsymbols");
 			JSONObject sackProbability = holder.GetField("sackprob");
 			List<OddsData> newOdds = new List<OddsData>();
@@ -390,7 +390,7 @@ public class OddService : IOddsService
 					} else {
 						(odds).setOddForSymbol(OddsData.SYMBOLS.JACKPOT, 0);
 					}
-					if (addedSymbols[i] != null) {
+					if (addedSymbols && i < (addedSymbols).Count && addedSymbols[i] != null) {
 						JSONObject symbolOdds = addedSymbols[i];
 						if (symbolOdds.keys != null) {
 							using (var enumerator = (symbolOdds).keys.GetEnumerator()) {

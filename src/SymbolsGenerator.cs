@@ -32,6 +32,29 @@ public class SymbolsGenerator
 			int scatterSymbolCount = 0;
 			int jackpotSymbolCount = 0;
 
+			// A wide symbol drawn in an earlier column may already fill visible cells of this one,
+			// and its special counts here too.
+			for (int row = heightConfiguration.getMaxSymbolHeight(); row < actualRows; row++)
+			{
+				SymbolDimensions filled = actualSymbols[column][row] == null ? null : heightConfiguration.getSymbolDimensionByItemId(actualSymbols[column][row]);
+				if (filled == null)
+				{
+					continue;
+				}
+				if (filled.symbolIdentifier == OddsData.SYMBOLS.SCATTER)
+				{
+					scatterSymbolCount++;
+				}
+				else if (filled.symbolIdentifier == OddsData.SYMBOLS.BONUS)
+				{
+					bonusSymbolCount++;
+				}
+				else if (filled.symbolIdentifier == OddsData.SYMBOLS.JACKPOT)
+				{
+					jackpotSymbolCount++;
+				}
+			}
+
 			OddsData oddsData = oddsList[column];
 
 			//generate rest of symbols
@@ -53,9 +76,10 @@ public class SymbolsGenerator
 					symbolDimensions = heightConfiguration.getSymbolDimensionByItemId(symbolOdds.itemIdentifier);
 					
 					var symbol = symbolOdds.symbolType;
-					// Rows above getMaxSymbolHeight are dropped later, so special symbols drawn
-					// there are not limited.
-					bool shouldLimitSpecial = row >= heightConfiguration.getMaxSymbolHeight();
+					// Rows above getMaxSymbolHeight are dropped later, so a special symbol drawn
+					// there is limited only when it fills down into the visible rows.
+					bool shouldLimitSpecial = row >= heightConfiguration.getMaxSymbolHeight() ||
+						(!heightConfiguration.useTallWilds && symbolDimensions != null && row + symbolDimensions.height > heightConfiguration.getMaxSymbolHeight());
 					if (shouldLimitSpecial)
 					{
 						if (symbol == OddsData.SYMBOLS.SCATTER)

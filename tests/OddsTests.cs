@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using MelriRia;
 using UnityEngine;
@@ -82,6 +83,22 @@ public class OddsTests
 		Assert.Equal(0, Weight(odds[4], "WILD"));
 		Assert.Equal(0, Weight(odds[0], "JACKPOT"));
 		Assert.Equal(-1, Weight(odds[1], "item_01_4X3"));
+	}
+
+	[Fact]
+	public void AReplyWithoutAddedItemsStillReplacesTheOdds()
+	{
+		Support.NewScene(1);
+		OddService oddService = NewOddService(MachineTableType.TABLE_3X4X4X4X3, MachineType.CASCADE);
+		string folder = Directory.CreateTempSubdirectory().FullName;
+		string reply = File.ReadAllText(new System.Uri(Support.ServerFolderUrl() + "getgameconstants.php").LocalPath);
+		File.WriteAllText(Path.Combine(folder, "getgameconstants.php"), reply.Replace("\"addedsymbols\"", "\"unused\""));
+
+		Poll(oddService, new System.Uri(folder + "/").AbsoluteUri);
+
+		Assert.Equal("SERVER_ODDS_7", oddService.getOddsId());
+		Assert.Equal(28, Weight(oddService.getCurrentOdds()[0], "NORMAL_1"));
+		Assert.Equal(-1, Weight(oddService.getCurrentOdds()[1], "item_01_4X3"));
 	}
 
 	[Fact]

@@ -84,6 +84,7 @@ public class SpinServiceTests
 		CascadingSpinResult last = (CascadingSpinResult)service.spin(BET, LINES);
 		Assert.False(last.hasCascade || service.hasFollowUpSpin());
 		Assert.True(last.isLastInSequence);
+		Assert.Equal(BET, last.bet);
 		Assert.True(last.shouldDisplayFlyingSack);
 		Assert.Equal(5 * LINES * BET, last.flyingSackWinAmount);
 		Assert.Equal(first.winAmount + last.flyingSackWinAmount, last.winAmount);
