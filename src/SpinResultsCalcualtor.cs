@@ -58,82 +58,74 @@ public class SpinResultsCalcualtor
 		SpinResult spinResult = new SpinResult(resultSet);
 		spinResult.bet = bet;
 		if (useSpecialWins) {
-			var enumerator = this._specialSymbols.GetEnumerator();
-			try {
-				OddsData.SYMBOLS symbol;
-				while (enumerator.MoveNext()) {
-					symbol = enumerator.Current;
-					Int32 count = 0;
-					List<Vector2> positions = new List<Vector2>();
-					// Special symbols pay anywhere on the grid. Only the first reelLengths[i] rows
-					// of each reel are counted.
-					for (Int32 i = 0; i < resultSet.actualSymbols.Length; i++) {
-						for (Int32 j = 0; j < this ._machineTableDimentions.reelLengths[i]; j++) {
-							if (resultSet.actualSymbols[i][j] == (Int32)symbol) {
-								count++;
-								positions.Add(new Vector2(i, j));
-							}
+			foreach (OddsData.SYMBOLS symbol in this._specialSymbols) {
+				Int32 count = 0;
+				List<Vector2> positions = new List<Vector2>();
+				// Special symbols pay anywhere on the grid. Only the first reelLengths[i] rows
+				// of each reel are counted.
+				for (Int32 i = 0; i < resultSet.actualSymbols.Length; i++) {
+					for (Int32 j = 0; j < this._machineTableDimentions.reelLengths[i]; j++) {
+						if (resultSet.actualSymbols[i][j] == (Int32)symbol) {
+							count++;
+							positions.Add(new Vector2(i, j));
 						}
-					}
-					// The count is capped at the column count because pay table rows have one
-					// entry per column. For example, 7 scatters on 5 reels pay as 5.
-					if (this._machineTableDimentions.numOfColumns < count) {
-						count = this._machineTableDimentions.numOfColumns;
-					}
-					if (0 >= count) {
-						continue;
-					}
-					Int32 countIndex = count - 1;
-					long payout = this._payTable.tableData[(Int32)symbol][countIndex];
-					if (0L >= payout) {
-						continue;
-					}
-					LineWinData lineWinData = new LineWinData(0, positions, payout, symbol);
-					spinResult.addSpecialWin(lineWinData);
-					spinResult.hasSpecailSymbols = true;
-					if (symbol == OddsData.SYMBOLS.SCATTER) {
-						spinResult.hasScatter = true;
-						// For scatter, the pay table value is the number of free spins, not coins,
-						// and it is not added to winAmount.
-						spinResult.freeSpins = (Int32)payout;
-					} else if (symbol == OddsData.SYMBOLS.BONUS) {
-						BonusResult bonusResult = new BonusResult();
-						if (!this._bonusConfiguration.fixedOptionBonus) {
-							bonusResult.bonusScore = this._bonusScoreGenerator.GenerateBonusScore();
-						} else {
-							bonusResult.bonusScore = this._fixedOptionbonusScoreGenerator.GenerateBonusScore();
-						}
-						// Example: bonusScore 3, payout 2, bet 10 gives a bonus win of 60.
-						long bonusWin = (long)(bonusResult.bonusScore * payout * bet);
-						bonusResult.bonusWin = bonusWin;
-						bonusResult.bonusMultiplier = (Int32)payout;
-						spinResult.hasBonus = true;
-						spinResult.bonusResult = bonusResult;
-						spinResult.winAmount += bonusResult.bonusWin;
-					} else if (symbol == OddsData.SYMBOLS.JACKPOT) {
-						spinResult.hasJackpot = true;
-						// The jackpot pays payout/2 of the pot. Example: payout 1 on a 1000 pot
-						// gives 500. The result is truncated to Int32.
-						Int32 jackpotWin = (Int32)(jackpot * (payout / 2f));
-						spinResult.jackpotWin = jackpotWin;
-						spinResult.winAmount += jackpotWin;
 					}
 				}
-			} finally {
-				enumerator.Dispose();
+				// The count is capped at the column count because pay table rows have one
+				// entry per column. For example, 7 scatters on 5 reels pay as 5.
+				if (this._machineTableDimentions.numOfColumns < count) {
+					count = this._machineTableDimentions.numOfColumns;
+				}
+				if (0 >= count) {
+					continue;
+				}
+				Int32 countIndex = count - 1;
+				long payout = this._payTable.tableData[(Int32)symbol][countIndex];
+				if (0L >= payout) {
+					continue;
+				}
+				LineWinData lineWinData = new LineWinData(0, positions, payout, symbol);
+				spinResult.addSpecialWin(lineWinData);
+				spinResult.hasSpecailSymbols = true;
+				if (symbol == OddsData.SYMBOLS.SCATTER) {
+					spinResult.hasScatter = true;
+					// For scatter, the pay table value is the number of free spins, not coins,
+					// and it is not added to winAmount.
+					spinResult.freeSpins = (Int32)payout;
+				} else if (symbol == OddsData.SYMBOLS.BONUS) {
+					BonusResult bonusResult = new BonusResult();
+					if (!this._bonusConfiguration.fixedOptionBonus) {
+						bonusResult.bonusScore = this._bonusScoreGenerator.GenerateBonusScore();
+					} else {
+						bonusResult.bonusScore = this._fixedOptionbonusScoreGenerator.GenerateBonusScore();
+					}
+					// Example: bonusScore 3, payout 2, bet 10 gives a bonus win of 60.
+					long bonusWin = bonusResult.bonusScore * payout * bet;
+					bonusResult.bonusWin = bonusWin;
+					bonusResult.bonusMultiplier = (Int32)payout;
+					spinResult.hasBonus = true;
+					spinResult.bonusResult = bonusResult;
+					spinResult.winAmount += bonusResult.bonusWin;
+				} else if (symbol == OddsData.SYMBOLS.JACKPOT) {
+					spinResult.hasJackpot = true;
+					// The jackpot pays payout/2 of the pot. Example: payout 1 on a 1000 pot
+					// gives 500. The result is truncated to Int32.
+					Int32 jackpotWin = (Int32)(jackpot * (payout / 2f));
+					spinResult.jackpotWin = jackpotWin;
+					spinResult.winAmount += jackpotWin;
+				}
 			}
 		}
 		for (Int32 k = 0; k < numberOfLines; k++) {
-			Vector2[] line = (this._lineDefinitions).lines[k];
-			Int32 lineSymbol = resultSet.actualSymbols[(Int32)(line[0]).x][(Int32)(line[0]).y];
-			// Symbol type 10 is treated as wild here.
-			Boolean startsWithWild = (lineSymbol == 10);
+			Vector2[] line = this._lineDefinitions.lines[k];
+			Int32 lineSymbol = resultSet.actualSymbols[(Int32)line[0].x][(Int32)line[0].y];
+			Boolean startsWithWild = (lineSymbol == (Int32)OddsData.SYMBOLS.WILD);
 			Int32 matchCount = 0;
-			for (Int32 l = 1; l < (this._machineTableDimentions).numOfColumns ; l++) {
-				Int32 current = resultSet.actualSymbols[(Int32)(line[l]).x][(Int32)(line[l]).y];
+			for (Int32 l = 1; l < this._machineTableDimentions.numOfColumns; l++) {
+				Int32 current = resultSet.actualSymbols[(Int32)line[l].x][(Int32)line[l].y];
 				Boolean isSame = (current == lineSymbol);
-				Boolean isWild = (current == 10);
-				Boolean isSpecial = this._specialSymbols.Contains(((OddsData.SYMBOLS)current));
+				Boolean isWild = (current == (Int32)OddsData.SYMBOLS.WILD);
+				Boolean isSpecial = this._specialSymbols.Contains((OddsData.SYMBOLS)current);
 				// A leading wild takes the first non-wild symbol it meets. Any special symbol ends
 				// the line.
 				if (!isWild && !isSame && !startsWithWild || isSpecial) {
@@ -148,8 +140,8 @@ public class SpinResultsCalcualtor
 				lineSymbol = current;
 				startsWithWild = false;
 			}
-			// A line made only of wilds keeps lineSymbol at 10 and pays from the wild row.
-			if (this._specialSymbols.Contains(((OddsData.SYMBOLS)lineSymbol))) {
+			// A line made only of wilds keeps lineSymbol at WILD and pays from the wild row.
+			if (this._specialSymbols.Contains((OddsData.SYMBOLS)lineSymbol)) {
 				continue;
 			}
 			Int64 lineWin = this._payTable.tableData[lineSymbol][matchCount] * bet;
@@ -168,7 +160,7 @@ public class SpinResultsCalcualtor
 		if (sackWinAmountBeforeMult > 0) {
 			// The sack prize scales with the total stake. Example: 5 × 20 lines × bet 10 gives
 			// 1000.
-			spinResult.flyingSackWinAmount = (long)sackWinAmountBeforeMult * (long)numberOfLines * bet;
+			spinResult.flyingSackWinAmount = (long)sackWinAmountBeforeMult * numberOfLines * bet;
 			spinResult.shouldDisplayFlyingSack = true;
 		} else {
 			spinResult.flyingSackWinAmount = 0L;
