@@ -146,7 +146,7 @@ public class OddService : IOddsService
 				(odds).setOddForSymbol(OddsData.SYMBOLS.JACKPOT, 0);
 			}
 			
-			(_odds).Add(odds);
+			oddsList.Add(odds);
 		}
 	}
 	
@@ -254,10 +254,10 @@ public class OddService : IOddsService
 				(odds).setOddForSymbol(OddsData.SYMBOLS.JACKPOT, 0);
 			}
 			
-			(oddsList).Add(odds);
+			oddsList.Add(odds);
 		}
-		(oddsList[3]).setOddForSymbol(OddsData.SYMBOLS.WILD, 0);
-		(oddsList[4]).setOddForSymbol(OddsData.SYMBOLS.WILD, 0);
+		oddsList[3].setOddForSymbol(OddsData.SYMBOLS.WILD, 0);
+		oddsList[4].setOddForSymbol(OddsData.SYMBOLS.WILD, 0);
 	}
 	
 	private void _add3x4x4x4x3Odds(List<OddsData> oddsList)
@@ -328,7 +328,7 @@ public class OddService : IOddsService
 		request.addField("machineTableType", _machineTableType.ToString());
 		request.addField("istallwilds", _isTallWilds.ToString());
 		request.addField("isstickywilds", _isSticky.ToString());
-		request.sendRequest("getgameconstants.php", new ServerRequest.OnCompletion(_onPollOddsCompleted));
+		request.sendRequest("getgameconstants.php", _onPollOddsCompleted);
 	}
 	
 	public string getOddsId()
@@ -370,62 +370,56 @@ public class OddService : IOddsService
 			JSONObject sackProbability = holder.GetField("sackprob");
 			List<OddsData> newOdds = new List<OddsData>();
 			if (probabilities) {
-				Int32 i = 0;
-				while (i < (probabilities).Count) {
-					JSONObject row = (probabilities)[i];
+				for (Int32 i = 0; i < probabilities.Count; i++) {
+					JSONObject row = probabilities[i];
 					OddsData odds = new OddsData();
-					(odds).setOddForSymbol(OddsData.SYMBOLS.NORMAL_1, (Int32)row[0].f);
-					(odds).setOddForSymbol(OddsData.SYMBOLS.NORMAL_2, (Int32)row[1].f);
-					(odds).setOddForSymbol(OddsData.SYMBOLS.NORMAL_3, (Int32)row[2].f);
-					(odds).setOddForSymbol(OddsData.SYMBOLS.NORMAL_4, (Int32)row[3].f);
-					(odds).setOddForSymbol(OddsData.SYMBOLS.NORMAL_5, (Int32)row[4].f);
-					(odds).setOddForSymbol(OddsData.SYMBOLS.NORMAL_6, (Int32)row[5].f);
-					(odds).setOddForSymbol(OddsData.SYMBOLS.NORMAL_7, (Int32)row[6].f);
-					(odds).setOddForSymbol(OddsData.SYMBOLS.NORMAL_8, (Int32)row[7].f);
-					(odds).setOddForSymbol(OddsData.SYMBOLS.SCATTER, (Int32)row[8].f);
-					(odds).setOddForSymbol(OddsData.SYMBOLS.BONUS, (Int32)row[9].f);
-					(odds).setOddForSymbol(OddsData.SYMBOLS.WILD, (Int32)row[10].f);
+					odds.setOddForSymbol(OddsData.SYMBOLS.NORMAL_1, (Int32)row[0].f);
+					odds.setOddForSymbol(OddsData.SYMBOLS.NORMAL_2, (Int32)row[1].f);
+					odds.setOddForSymbol(OddsData.SYMBOLS.NORMAL_3, (Int32)row[2].f);
+					odds.setOddForSymbol(OddsData.SYMBOLS.NORMAL_4, (Int32)row[3].f);
+					odds.setOddForSymbol(OddsData.SYMBOLS.NORMAL_5, (Int32)row[4].f);
+					odds.setOddForSymbol(OddsData.SYMBOLS.NORMAL_6, (Int32)row[5].f);
+					odds.setOddForSymbol(OddsData.SYMBOLS.NORMAL_7, (Int32)row[6].f);
+					odds.setOddForSymbol(OddsData.SYMBOLS.NORMAL_8, (Int32)row[7].f);
+					odds.setOddForSymbol(OddsData.SYMBOLS.SCATTER, (Int32)row[8].f);
+					odds.setOddForSymbol(OddsData.SYMBOLS.BONUS, (Int32)row[9].f);
+					odds.setOddForSymbol(OddsData.SYMBOLS.WILD, (Int32)row[10].f);
 					if (_withJackpot) {
-						(odds).setOddForSymbol(OddsData.SYMBOLS.JACKPOT, (Int32)row[11].f);
+						odds.setOddForSymbol(OddsData.SYMBOLS.JACKPOT, (Int32)row[11].f);
 					} else {
-						(odds).setOddForSymbol(OddsData.SYMBOLS.JACKPOT, 0);
+						odds.setOddForSymbol(OddsData.SYMBOLS.JACKPOT, 0);
 					}
-					if (addedSymbols && i < (addedSymbols).Count && addedSymbols[i] != null) {
+					if (addedSymbols && i < addedSymbols.Count && addedSymbols[i] != null) {
 						JSONObject symbolOdds = addedSymbols[i];
 						if (symbolOdds.keys != null) {
-							using (var enumerator = (symbolOdds).keys.GetEnumerator()) {
-								string itemId;
-								while (enumerator.MoveNext()) {
-									itemId = enumerator.Current;
-									// Item ids unknown to this machine's height configuration are
-									// skipped silently.
-									if ((_heightConfiguration).hasItemID(itemId)) {
-										SymbolDimensions dimension = (_heightConfiguration).getSymbolDimensionByItemId(itemId);
-										Int32 odd = (Int32)symbolOdds[itemId].f;
-										odds.setOddsForSymbol(dimension.symbolIdentifier, itemId, odd);
-									}
+							foreach (string itemId in symbolOdds.keys) {
+								// Item ids unknown to this machine's height configuration are
+								// skipped silently.
+								if (_heightConfiguration.hasItemID(itemId)) {
+									SymbolDimensions dimension = _heightConfiguration.getSymbolDimensionByItemId(itemId);
+									Int32 odd = (Int32)symbolOdds[itemId].f;
+									odds.setOddsForSymbol(dimension.symbolIdentifier, itemId, odd);
 								}
 							}
 						}
 					}
 					newOdds.Add(odds);
-					i++;
 				}
 				// If sack fields are missing, probability is set to 0 and the interval to
 				// Int32.MaxValue, so sacks stay effectively off.
 				if (sackProbability) {
 					_flyingSackData = new FlyingSackData();
 					try {
-						(_flyingSackData).probability = (Int32)(sackProbability).GetField("prob").f;
-						(_flyingSackData).minIntervalBetweenSacks = (Int32)(sackProbability).GetField("interval").f;
-						(_flyingSackData).minWinAmount = (Int32)(sackProbability).GetField("minwin").f;
-						(_flyingSackData).maxWinAmount = (Int32)(sackProbability).GetField("maxwin").f;
+						_flyingSackData.probability = (Int32)sackProbability.GetField("prob").f;
+						_flyingSackData.minIntervalBetweenSacks = (Int32)sackProbability.GetField("interval").f;
+						_flyingSackData.minWinAmount = (Int32)sackProbability.GetField("minwin").f;
+						_flyingSackData.maxWinAmount = (Int32)sackProbability.GetField("maxwin").f;
 					} catch (Exception) {
 						UnityEngine.Debug.LogError("flying sack failed getting odds");
-						(_flyingSackData).probability = 0;
-						(_flyingSackData).minIntervalBetweenSacks = Int32.MaxValue;
-						(_flyingSackData).minWinAmount = 0;
-						(_flyingSackData).maxWinAmount = 0;
+						_flyingSackData.probability = 0;
+						_flyingSackData.minIntervalBetweenSacks = Int32.MaxValue;
+						_flyingSackData.minWinAmount = 0;
+						_flyingSackData.maxWinAmount = 0;
 					}
 				}
 				
@@ -435,10 +429,8 @@ public class OddService : IOddsService
 				// Reels 4 and 5 have wild weight 0 on this table, matching _addLp3x5Odds, whatever
 				// the server sent.
 				if (_machineTableType == MachineTableType.TABLE_4X4X4X3X2) {
-					OddsData fourthReelOdds = _odds[3];
-					(fourthReelOdds).setOddForSymbol(OddsData.SYMBOLS.WILD, 0);
-					OddsData fifthReelOdds = _odds[4];
-					(fifthReelOdds).setOddForSymbol(OddsData.SYMBOLS.WILD, 0);
+					_odds[3].setOddForSymbol(OddsData.SYMBOLS.WILD, 0);
+					_odds[4].setOddForSymbol(OddsData.SYMBOLS.WILD, 0);
 				}
 			} else {
 				LogManager.sharedManager.LogError("failed getting contants!");
