@@ -46,10 +46,9 @@ public class CascadingSpinService : ISpinService
     private static int oddServiceCallInterval = 8;
 
     /// <summary>
-    /// Holds the stake actually charged for analytics, bet * lines, or 0 during a free spin,
-    /// despite the name.
+    /// Holds the stake actually charged for analytics, bet * lines, or 0 during a free spin.
     /// </summary>
-    private int betPerLine;
+    private int betAmount;
 
     public CascadingSpinService(MachineSettings machineSettings, IMachineData machineData)
     {
@@ -81,7 +80,7 @@ public class CascadingSpinService : ISpinService
     /// Polls odds at once so getCurrentOdds has data before the first spin. Must be called before
     /// spin, because _player is used unchecked.
     /// </summary>
-    public void setPlayer(MelriRia.IPlayer player)
+    public void setPlayer(IPlayer player)
     {
         _player = player;
         oddService.pollOdds(player, (int)machineSettings.NUMBER_OF_LINES);
@@ -115,14 +114,13 @@ public class CascadingSpinService : ISpinService
     /// </summary>
     public int[][] collapseResultSet(int[][] resultSet, List<LineWinData> lineWins)
     {
-        int[][] _resultSet = resultSet;
-        List<Vector2> winningCoordinates = new List<Vector2>(); ;
+        List<Vector2> winningCoordinates = new List<Vector2>();
 
         foreach (LineWinData winData in lineWins)
         {
             foreach (Vector2 coordinate in winData.winningSymbols)
             {
-                _resultSet[(int)coordinate.x][(int)coordinate.y] = -1;
+                resultSet[(int)coordinate.x][(int)coordinate.y] = -1;
                 // A cell can lie on several winning lines. It is counted once so the gap count per
                 // reel matches the number of cells cleared.
                 if (!winningCoordinates.Contains(coordinate))
@@ -149,7 +147,7 @@ public class CascadingSpinService : ISpinService
         }
 
 
-        for (int i = 0; i < _resultSet.Length; i++)
+        for (int i = 0; i < resultSet.Length; i++)
         {
             int insertSteps = numberOfWinsInReel[i];
             //place '-1' in the beginning of the row
@@ -181,8 +179,7 @@ public class CascadingSpinService : ISpinService
 
     public ISpinResult spin(int bet, int lines)
     {
-        ISpinResult result = getCascadingSpinResult(bet, lines, true);
-        return result;
+        return getCascadingSpinResult(bet, lines, true);
     }
 
     /// <summary>
@@ -254,7 +251,7 @@ public class CascadingSpinService : ISpinService
 
                 // Big win tiers are judged on the whole chain against the total stake. Example:
                 // bet 10 × lines 20 = 200, and a chain win of 3400 gives 17, which is MEGA_WIN.
-                float betConstant = (bet * lines);
+                float betConstant = bet * lines;
                 float value = cascadingSpinResult.winAmount / betConstant;
                 if (24f <= value)
                 {
@@ -268,7 +265,7 @@ public class CascadingSpinService : ISpinService
                 {
                     cascadingSpinResult.bigWinType = BIG_WIN_TYPE.BIG_WIN;
                 }
-                MelriRia.AnalyticsManager.sharedManager().reportEvent("SPIN", Reporter.makeSpinReport(_player, cascadingSpinResult, lines, betPerLine, oddService.getOddsId()));
+                AnalyticsManager.sharedManager().reportEvent("SPIN", Reporter.makeSpinReport(_player, cascadingSpinResult, lines, betAmount, oddService.getOddsId()));
                 // Score and level-up are applied once per sequence, on the step that ends it, not
                 // on each cascade step.
                 _player.addScore(bet * lines);
@@ -330,13 +327,13 @@ public class CascadingSpinService : ISpinService
             }
         }
 
-        betPerLine = bet * lines;
+        betAmount = bet * lines;
 
         // A free spin consumes one count and charges nothing. Otherwise the full stake is deducted
         // before the board is generated.
         if (freeSpinsLeft > 0)
         {
-            betPerLine = 0;
+            betAmount = 0;
             freeSpinsLeft -= 1;
         }
         else
@@ -361,7 +358,7 @@ public class CascadingSpinService : ISpinService
             currentCascadingWin += cascadingSpinResult.winAmount;            
             cascadingSpinResult.winAmount = (int)currentCascadingWin;
             
-            float betConstant = (bet * lines);
+            float betConstant = bet * lines;
             float value = cascadingSpinResult.winAmount / betConstant;
             if (24f <= value)
             {
@@ -377,7 +374,7 @@ public class CascadingSpinService : ISpinService
                 cascadingSpinResult.bigWinType = BIG_WIN_TYPE.BIG_WIN;
             }
 
-            MelriRia.AnalyticsManager.sharedManager().reportEvent("SPIN", Reporter.makeSpinReport(_player, cascadingSpinResult, lines, betPerLine, oddService.getOddsId()));
+            AnalyticsManager.sharedManager().reportEvent("SPIN", Reporter.makeSpinReport(_player, cascadingSpinResult, lines, betAmount, oddService.getOddsId()));
             _player.addScore(bet * lines);
             if (LevelComponent.shouldLevelUp(_player))
             {
