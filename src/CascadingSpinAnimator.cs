@@ -109,8 +109,8 @@ public class CascadingSpinAnimator : ISpinAnimator
 				var slotPosition = symbolsCount - symbolIndex;
 				instaniatedSymbol.transform.position = currentReel.positionToAdd + new Vector3(0, currentReel.yDistanceBetweenSymbols * (slotPosition + (symbolsCount -1)), 0);
 
-				var target = (-1 * (currentReel.yDistanceBetweenSymbols * symbolsCount));
-				var tween = sequence.insert(slotPosition * COLAPSE_ANIMATION_DELAY, createSymbolMovementTween(
+				var target = -1 * currentReel.yDistanceBetweenSymbols * symbolsCount;
+				sequence.insert(slotPosition * COLAPSE_ANIMATION_DELAY, createSymbolMovementTween(
 					instaniatedSymbol,
 					target,
 					() => 
@@ -142,7 +142,7 @@ public class CascadingSpinAnimator : ISpinAnimator
 		GoTweenFlow sequence;
 		int[] emptySlotsCount;
 		int actualColumnIndex;
-		int reelSymbolCount;
+		int reelCount;
 
 		List<Symbol> animationSymbols;
 
@@ -166,8 +166,8 @@ public class CascadingSpinAnimator : ISpinAnimator
 
 		emptySlotsCount = new int[reelSystem.reelsList.Count];
 
-		reelSymbolCount = reelSystem.reelsList.Count;
-		for (var reelIndex = 0; reelIndex < reelSymbolCount; reelIndex++)
+		reelCount = reelSystem.reelsList.Count;
+		for (var reelIndex = 0; reelIndex < reelCount; reelIndex++)
 		{
 			Reel currentReel = reelSystem.reelsList[reelIndex];
 
@@ -199,7 +199,7 @@ public class CascadingSpinAnimator : ISpinAnimator
 						instantiatedSymbol.transform.position = managedSymbol.transform.position;
 						animationSymbols.Add(instantiatedSymbol);
 
-						var target = (-1 * (symbolToCreateCount * currentReel.yDistanceBetweenSymbols));
+						var target = -1 * symbolToCreateCount * currentReel.yDistanceBetweenSymbols;
 						sequence.insert(animationCycle * COLAPSE_ANIMATION_DELAY, createSymbolMovementTween(
 							instantiatedSymbol,
 							target,
@@ -215,7 +215,7 @@ public class CascadingSpinAnimator : ISpinAnimator
 				{
 					playCollapseSFX();
 					var smokePuff = ResourceManager.sharedManager.LoadPrefab("smokePuff", machineTag);
-					var smokeInstance = (GameObject)UnityEngine.Object.Instantiate(smokePuff);
+					var smokeInstance = UnityEngine.Object.Instantiate(smokePuff);
 					smokeInstance.transform.position = managedSymbol.transform.position;
 					// One new symbol per removed one must drop into this reel.
 					emptySlotsCount[reelIndex]++;
@@ -225,8 +225,8 @@ public class CascadingSpinAnimator : ISpinAnimator
 		// Actual Symbols
 
 		actualColumnIndex = 0;
-		reelSymbolCount = reelSystem.reelsList.Count;
-		for(var reelIndex = 0; reelIndex < reelSymbolCount; reelIndex++)
+		reelCount = reelSystem.reelsList.Count;
+		for(var reelIndex = 0; reelIndex < reelCount; reelIndex++)
 		{
 			Reel currentReel = reelSystem.reelsList[reelIndex];
 
@@ -252,7 +252,7 @@ public class CascadingSpinAnimator : ISpinAnimator
 					managedSymbol.transform.position = firstSymbolPosition + new Vector3(0, currentReel.yDistanceBetweenSymbols * (emptySlotCount - currentEmptySlot), 0);
 					animationSymbols.Add(managedSymbol);
 
-					var target = (-1 * (emptySlotCount * currentReel.yDistanceBetweenSymbols));
+					var target = -1 * emptySlotCount * currentReel.yDistanceBetweenSymbols;
 					sequence.insert(animationCycle * COLAPSE_ANIMATION_DELAY,
 						createSymbolMovementTween(managedSymbol, target,
 							() => 
@@ -290,8 +290,7 @@ public class CascadingSpinAnimator : ISpinAnimator
 
 	private void playCollapseSFX()
 	{
-		// Uses DUPLICATE_SOUND_DELAY_THRESHOLD, not COLLAPSE_SOUND_DELAY_THRESHOLD; both are 0.1.
-		if (DUPLICATE_SOUND_DELAY_THRESHOLD < Time.time - lastCollapseAnimationTime)
+		if (COLLAPSE_SOUND_DELAY_THRESHOLD < Time.time - lastCollapseAnimationTime)
 		{
 			lastCollapseAnimationTime = Time.time;
 			SoundManager.sharedManager().playEffectAndDestroy(
