@@ -25,7 +25,7 @@ public class ClassicSpinAnimator : MonoBehaviour, ISpinAnimator
 		int numberOfColumns = tableDimensions.numOfColumns;
 		reelTweens = new GoTweenChain[numberOfColumns];
 		this.reelSystem = reelSystem;
-		f_isAnimatingSpin = false;
+		isAnimatingSpin = false;
 	}
 
 	public Action onAnimationEnd {
@@ -33,7 +33,7 @@ public class ClassicSpinAnimator : MonoBehaviour, ISpinAnimator
 		set { _onAnimationEnd = value; }
 	}
 
-	public bool f_isAnimatingSpin {
+	public bool isAnimatingSpin {
 		get { return _isAnimatingSpin; }
 		private set { _isAnimatingSpin = value; }
 	}
@@ -43,7 +43,7 @@ public class ClassicSpinAnimator : MonoBehaviour, ISpinAnimator
 	/// </summary>
 	private void animationEnd()
 	{
-		f_isAnimatingSpin = false;
+		isAnimatingSpin = false;
 		reelSystem.ResetReelsPosition();
 		onAnimationEnd();
 	}

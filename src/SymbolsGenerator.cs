@@ -214,7 +214,7 @@ public class SymbolsGenerator
 	/// Fills only cells holding -1 in an existing int result, counting specials already present so
 	/// each column keeps at most one scatter, bonus and jackpot.
 	/// </summary>
-	public int[][] generate(int[][] existingResult, List<global::OddsData> oddsList)
+	public int[][] generate(int[][] existingResult, List<OddsData> oddsList)
 	{
 
 		for (int i = 0; i < existingResult.Length; i++)
@@ -223,19 +223,19 @@ public class SymbolsGenerator
 			int scatterSymbolCount = 0;
 			int jackpotSymbolCount = 0;
 
-			global::OddsData oddsData = oddsList[i];
+			OddsData oddsData = oddsList[i];
 			for (int j = 0; j < existingResult[i].Length; j++)
 			{
-				global::OddsData.SYMBOLS symbol = (global::OddsData.SYMBOLS)existingResult[i][j];
-				if (symbol == global::OddsData.SYMBOLS.SCATTER)
+				OddsData.SYMBOLS symbol = (OddsData.SYMBOLS)existingResult[i][j];
+				if (symbol == OddsData.SYMBOLS.SCATTER)
 				{
 					scatterSymbolCount++;
 				}
-				else if (symbol == global::OddsData.SYMBOLS.BONUS)
+				else if (symbol == OddsData.SYMBOLS.BONUS)
 				{
 					bonusSymbolCount++;
 				}
-				else if (symbol == global::OddsData.SYMBOLS.JACKPOT)
+				else if (symbol == OddsData.SYMBOLS.JACKPOT)
 				{
 					jackpotSymbolCount++;
 				}
@@ -250,7 +250,7 @@ public class SymbolsGenerator
 				do
 				{
 					var symbolOdds = getSymbolByOddsData(oddsData);
-					if (symbolOdds.symbolType == global::OddsData.SYMBOLS.SCATTER)
+					if (symbolOdds.symbolType == OddsData.SYMBOLS.SCATTER)
 					{
 						if (scatterSymbolCount < 1)
 						{
@@ -262,7 +262,7 @@ public class SymbolsGenerator
 							generateNewSymbol = true;
 						}
 					}
-					else if (symbolOdds.symbolType == global::OddsData.SYMBOLS.BONUS)
+					else if (symbolOdds.symbolType == OddsData.SYMBOLS.BONUS)
 					{
 						if (bonusSymbolCount < 1)
 						{
@@ -274,7 +274,7 @@ public class SymbolsGenerator
 							generateNewSymbol = true;
 						}
 					}
-					else if (symbolOdds.symbolType == global::OddsData.SYMBOLS.JACKPOT)
+					else if (symbolOdds.symbolType == OddsData.SYMBOLS.JACKPOT)
 					{
 						if (jackpotSymbolCount < 1)
 						{
@@ -302,7 +302,7 @@ public class SymbolsGenerator
 	/// Weighted pick: with probabilities 5, 3, 2 a roll in 0..9 returns entry 0 for 0-4, entry 1
 	/// for 5-7 and entry 2 for 8-9. Falls back to entry 0 if the total is zero.
 	/// </summary>
-	public SymbolOddsData getSymbolByOddsData(global::OddsData oddsData)
+	public SymbolOddsData getSymbolByOddsData(OddsData oddsData)
 	{
 		int totalProbability = 0;
 		for (int i = 0; i < oddsData.odds.Count; i++)

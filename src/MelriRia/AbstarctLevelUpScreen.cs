@@ -21,8 +21,8 @@ namespace MelriRia {
         public static void Create(int newLevel, long bonusAmount, string resourceRequestTag, OnClose onCloseCallback)
         {
             GameObject levelUpPrefab = ResourceManager.sharedManager.LoadPrefab("LevelUpScreen", resourceRequestTag);
-            GameObject prefabOBject = Instantiate<GameObject>(levelUpPrefab);
-            AbstarctLevelUpScreen levelUpScreen = prefabOBject.GetComponent<AbstarctLevelUpScreen>();
+            GameObject prefabObject = Instantiate<GameObject>(levelUpPrefab);
+            AbstarctLevelUpScreen levelUpScreen = prefabObject.GetComponent<AbstarctLevelUpScreen>();
             levelUpScreen.Construct(newLevel, bonusAmount, onCloseCallback);
         }
 

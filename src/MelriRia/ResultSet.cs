@@ -100,8 +100,7 @@ namespace MelriRia
 				for (int j = 0; j < symbols[i].Length; j++) {
 					// Each symbol type is mapped to its default item id, so the type-to-id-to-type
 					// round trip gives back the same types.
-					string defaultIdentifier = _symbolsConfiguration.getDefaultIdentifierForType((OddsData.SYMBOLS)symbols[i][j]);
-					array[i][j] = defaultIdentifier;
+					array[i][j] = _symbolsConfiguration.getDefaultIdentifierForType((OddsData.SYMBOLS)symbols[i][j]);
 				}
 			}
 			setActualSymbols(array);
@@ -118,7 +117,7 @@ namespace MelriRia
 			for (int i = 0; i < array.Length; i++) {
 				System.Collections.ArrayList uniqueSet = new System.Collections.ArrayList();
 				for (int j = 0; j < array[i].Length; j++) {
-					int index = uniqueSet.Add(array[i][j]);
+					uniqueSet.Add(array[i][j]);
 				}
 				arrayList.Add(uniqueSet.ToArray(typeof(int)));
 			}
